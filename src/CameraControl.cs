@@ -34,9 +34,7 @@ public class CameraControl : MonoBehaviour {
             transform.position = new Vector3(transform.position.x, height, transform.position.z);
         } else if (Input.touchCount == 1) {
             Touch touch = Input.GetTouch(0);
-            Vector2 pos = touch.position;
             if (touch.phase == TouchPhase.Moved) {
-                Vector2 dir = touch.deltaPosition;
                 // Only the dominant drag axis pans in a given frame. The camera moves opposite to
                 // the finger, 5 units per pixel, limited to x -633..0 and z 0..440.
                 if (Mathf.Abs(touch.deltaPosition.x) > Mathf.Abs(touch.deltaPosition.y)) {
